@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine;
 using System.Linq;
 using Dordevel;
-using Constants;
+using static Constants;
 
 public class BonusesManager
 {

@@ -3,10 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dordevel;
 using Random = UnityEngine.Random;
-using UnityEngine.UI.Extensions;
-using UnityEngine.UI.Extensions.EasingCore;
 using System.Collections.Generic;
-using UnityEngine.Analytics;
 #if UNITY_PURCHASING
 using UnityEngine.Purchasing;
 #endif

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Dordevel;
 using Random      = UnityEngine.Random;
-using NewDarkTonic.Byn;
 
 /// <summary>
 /// WindowStartController class.

@@ -2,11 +2,8 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
-using NewDarkTonic.Byn;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
-using UnityEngine.Advertisements;
-using UnityEngine.Analytics;
 using Dordevel;
 
 /// <summary>

@@ -1,0 +1,8 @@
+/// <summary>
+/// What IDrone.GetParam reports.
+/// </summary>
+public enum DroneParam
+{
+    Health,
+    MaxHealth
+}
