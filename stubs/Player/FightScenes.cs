@@ -48,7 +48,7 @@ namespace Player
 
         static void Tutorial01()
         {
-            var f = Begin(-400, 1, 200);
+            var f = Begin(-400, 200, Constants.missionScenes[1]);
             var t = Tutorial<Tutorial01Contoller>(f);
             t.point1 = Point(f, "point1", 0, Alt, 0);
             t.pauseBtn = f.pause;
@@ -59,136 +59,136 @@ namespace Player
 
         static void Tutorial02()
         {
-            var f = Begin(-300, 2, 200);
+            var f = Begin(-300, 200, Constants.missionScenes[2]);
             var t = Tutorial<Tutorial02Contoller>(f);
             t.point1 = Point(f, "point1", 0, Alt, 300);
-            t.tank = Tank(f, "tank", 0, 0, 5).gameObject;
+            t.tank = Tank("tank", 0, 0, 5).gameObject;
         }
 
         static void Tutorial03()
         {
-            var f = Begin(-300, 3, 200);
+            var f = Begin(-300, 200, Constants.missionScenes[3]);
             var t = Tutorial<Tutorial03Contoller>(f);
             t.point1 = Point(f, "point1", 0, Alt, 300);
             t.switchBtn = f.ui.switchWeapon;
-            t.helicopter = Heli(f, "helicopter", 0, Alt, 80, 20).gameObject;
-            t.tank = Tank(f, "tank", 0, 220, 10).gameObject;
-            t.house = House(f, "house", 0, 420, 20);
+            t.helicopter = Heli("helicopter", 0, Alt, 80, 20).gameObject;
+            t.tank = Tank("tank", 0, 220, 10).gameObject;
+            t.house = House("house", 0, 420, 20);
         }
 
         static void Tutorial04()
         {
-            var f = Begin(-280, 4, 200);
+            var f = Begin(-280, 200, Constants.missionScenes[4]);
             var t = Tutorial<Tutorial04Contoller>(f);
             t.point1 = Point(f, "point1", 0, Alt, 300);
             t.camBtn = f.ui.toggleCam;
-            House(f, "house", 0, 0, 30);
-            House(f, "farm", -150, 60, 10, false);
+            House("house", 0, 0, 30);
+            House("farm", -150, 60, 10, false);
         }
 
         static void Tutorial05()
         {
-            var f = Begin(-300, 5, 200);
+            var f = Begin(-300, 200, Constants.missionScenes[5]);
             var t = Tutorial<Tutorial05Contoller>(f);
             t.point1 = Point(f, "point1", 0, Alt, 300);
             t.switchBtn = f.ui.switchWeapon;
-            Tank(f, "tank1", -20, 0, 10);
-            Tank(f, "tank2", 20, 10, 10);
-            Tank(f, "tank3", 0, 35, 10);
-            House(f, "depot", 0, 70, 20);
+            Tank("tank1", -20, 0, 10);
+            Tank("tank2", 20, 10, 10);
+            Tank("tank3", 0, 35, 10);
+            House("depot", 0, 70, 20);
         }
 
         static void Tutorial06()
         {
-            var f = Begin(-450, 6, 200);
+            var f = Begin(-450, 200, Constants.missionScenes[6]);
             Tutorial<Tutorial06Contoller>(f);
-            Tank(f, "tank1", -30, 0, 10, Route(f, "tank1", -30, 0, -30, 60));
-            Tank(f, "tank2", 30, 20, 10);
-            Shooter(House(f, "aa_site", 0, 60, 15, true, new Vector3(12, 8, 12)), 200, 1, 3, 0.5f);
-            House(f, "house", -40, 90, 20);
-            Heli(f, "helicopter", 0, Alt, 300, 20);
-            House(f, "farm", -200, 0, 10, false);
+            Tank("tank1", -30, 0, 10, Route(f, "tank1", -30, 0, -30, 60));
+            Tank("tank2", 30, 20, 10);
+            Shooter(House("aa_site", 0, 60, 15, true, new Vector3(12, 8, 12)), 200, 1, 3, 0.5f);
+            House("house", -40, 90, 20);
+            Heli("helicopter", 0, Alt, 300, 20);
+            House("farm", -200, 0, 10, false);
         }
 
         static void Mission01()
         {
-            var f = Begin(-450, 7, 1000);
-            Tank(f, "tank1", 0, -50, 8, Route(f, "tank1", 0, -50, 0, 100));
-            House(f, "depot", 0, 250, 15);
-            Tank(f, "tank2", 0, 420, 8);
-            House(f, "farm", -150, 100, 10, false);
+            var f = Begin(-450, 1000);
+            Tank("tank1", 0, -50, 8, Route(f, "tank1", 0, -50, 0, 100));
+            House("depot", 0, 250, 15);
+            Tank("tank2", 0, 420, 8);
+            House("farm", -150, 100, 10, false);
         }
 
         static void Mission02()
         {
-            var f = Begin(-450, 8, 1500);
-            var aa = House(f, "aa_site", 0, 150, 15, true, new Vector3(16, 8, 16));
+            var f = Begin(-450, 1500);
+            var aa = House("aa_site", 0, 150, 15, true, new Vector3(16, 8, 16));
             Shooter(aa, 250, 3, 6, 0.6f);
             Rotor(aa, "radar_dish", 2);
-            Gun(Tank(f, "gun_tank", 60, 50, 15, Route(f, "gun_tank", 60, 50, 60, 200)), 150);
-            Heli(f, "helicopter", -60, Alt + 5, 100, 20, Route(f, "helicopter", -60, 100, -160, 200, -60, 300));
-            House(f, "farm", 150, 250, 10, false);
+            Gun(Tank("gun_tank", 60, 50, 15, Route(f, "gun_tank", 60, 50, 60, 200)), 150);
+            Heli("helicopter", -60, Alt + 5, 100, 20, Route(f, "helicopter", -60, 100, -160, 200, -60, 300));
+            House("farm", 150, 250, 10, false);
         }
 
         static void Mission03()
         {
-            var f = Begin(-450, 9, 2000, Mission.DestroyBeforeArea);
+            var f = Begin(-450, 2000, null, Mission.DestroyBeforeArea);
             Zone(f, 350, 100);
             for (int i = 0; i < 3; i++)
             {
-                var truck = Truck(f, "truck" + (i + 1), -300 + i * 30, 100, 10, Route(f, "truck" + (i + 1), 350, 100));
+                var truck = Truck("truck" + (i + 1), -300 + i * 30, 100, 10, Route(f, "truck" + (i + 1), 350, 100));
                 f.world.targets.Add(truck.gameObject);
             }
-            Gun(Tank(f, "escort", -200, 130, 15), 120);
-            House(f, "farm", 0, 250, 10, false);
+            Gun(Tank("escort", -150, 40, 15), 120);
+            House("farm", 0, 250, 10, false);
         }
 
         static void Mission04()
         {
-            var f = Begin(-450, 10, 2500);
+            var f = Begin(-450, 2500);
             for (int i = 0; i < 2; i++)
             {
-                var friend = Truck(f, "friend_truck" + (i + 1), -250 - i * 30, -50, 30, Route(f, "friend" + (i + 1), 0, -50, 0, 300, 250, 300), false);
+                var friend = Truck("friend_truck" + (i + 1), -250 - i * 30, -50, 30, Route(f, "friend" + (i + 1), 0, -50, 0, 300, 250, 300), false);
                 f.world.friends.Add(friend.gameObject);
             }
-            var ambush = House(f, "ambush", 60, 150, 15, true, new Vector3(12, 10, 12));
+            var ambush = House("ambush", 60, 150, 15, true, new Vector3(12, 10, 12));
             Shooter(ambush, 150, 2, 4, 0.8f, f.world.friends.ToArray());
-            Tank(f, "tank1", -80, 250, 10, Route(f, "tank1", -80, 250, -80, 100));
-            House(f, "depot", -60, 350, 20);
+            Tank("tank1", -80, 250, 10, Route(f, "tank1", -80, 250, -80, 100));
+            House("depot", -60, 350, 20);
         }
 
         static void Mission05()
         {
-            var f = Begin(-450, 11, 3000, Mission.DestroyBeforeArea);
+            var f = Begin(-450, 3000, null, Mission.DestroyBeforeArea);
             Zone(f, 0, 500);
             for (int i = 0; i < 2; i++)
             {
-                var heli = Heli(f, "helicopter" + (i + 1), -40 + i * 80, Alt + 10, 0, 20, Route(f, "heli" + (i + 1), -40 + i * 80, 500));
+                var heli = Heli("helicopter" + (i + 1), -40 + i * 80, Alt + 10, 0, 20, Route(f, "heli" + (i + 1), -40 + i * 80, 500));
                 f.world.targets.Add(heli.gameObject);
             }
-            var aa = House(f, "aa_site", 150, 200, 15, true, new Vector3(16, 8, 16));
+            var aa = House("aa_site", 150, 200, 15, true, new Vector3(16, 8, 16));
             Shooter(aa, 250, 3, 6, 0.5f);
             Rotor(aa, "radar_dish", 2);
         }
 
         static void Mission06()
         {
-            var f = Begin(-450, 12, 4000);
-            var hq = House(f, "headquarters", 0, 300, 40, true, new Vector3(40, 25, 40));
-            var radar = House(f, "radar_tower", 80, 250, 15, true, new Vector3(10, 40, 10));
+            var f = Begin(-450, 4000);
+            var hq = House("headquarters", 0, 300, 40, true, new Vector3(40, 25, 40));
+            var radar = House("radar_tower", 80, 250, 15, true, new Vector3(10, 40, 10));
             Rotor(radar, "radar_dish", 3);
             f.world.targets.Add(hq.gameObject);
             f.world.targets.Add(radar.gameObject);
-            Shooter(House(f, "aa_site", -100, 200, 15, true, new Vector3(16, 8, 16)), 250, 3, 6, 0.5f);
-            Gun(Tank(f, "gun_tank1", 60, 100, 15, Route(f, "gun_tank1", 60, 100, -60, 100)), 150);
-            Gun(Tank(f, "gun_tank2", -60, 150, 15), 150);
-            House(f, "village1", 200, 100, 10, false);
-            House(f, "village2", -200, 300, 10, false);
+            Shooter(House("aa_site", -100, 200, 15, true, new Vector3(16, 8, 16)), 250, 3, 6, 0.5f);
+            Gun(Tank("gun_tank1", 60, 100, 15, Route(f, "gun_tank1", 60, 100, -60, 100)), 150);
+            Gun(Tank("gun_tank2", -60, 150, 15), 150);
+            House("village1", 200, 100, 10, false);
+            House("village2", -200, 300, 10, false);
         }
 
         static void Battle()
         {
-            var f = Begin(-600, 1, 200, next: Constants.missionScenes[0]);
+            var f = Begin(-600, 200, Constants.missionScenes[0]);
             var t = Tutorial<TutorialContoller>(f);
             t.point1 = Point(f, "point1", 0, Alt, 600);
             t.point2 = Point(f, "point2", 600, Alt, 300);
@@ -196,8 +196,8 @@ namespace Player
             t.point4 = Point(f, "point4", -300, Alt, -300);
             t.point5 = Point(f, "point5", 0, Alt, 0);
             t.switchBtn = f.ui.switchWeapon;
-            t.tank = Tank(f, "tank", 470, 280, 5).gameObject;
-            t.helicopter = Heli(f, "helicopter", -30, Alt, -235, 20).gameObject;
+            t.tank = Tank("tank", 470, 280, 5).gameObject;
+            t.helicopter = Heli("helicopter", -30, Alt, -235, 20).gameObject;
         }
 
         // ---- The common fight scene ----
@@ -210,15 +210,10 @@ namespace Player
             Physics.IgnoreLayerCollision(MarkerLayer, 10);
         }
 
-        // index: the scene's place in Constants.missionScenes counted from 1 (tutorials 1..6, missions
-        // 7..12); next: the scene Continue loads (tutorials only; missions offer a restart instead).
-        static Fight Begin(float droneZ, int index, long reward, Mission mission = Mission.Destroy, string next = null)
+        // next: the scene that Continue loads, in a tutorial; a mission offers a restart instead.
+        static Fight Begin(float droneZ, long reward, string next = null, Mission mission = Mission.Destroy)
         {
-            bool tutorial = index <= 6 || next != null;
-            if (tutorial && next == null)
-            {
-                next = Constants.missionScenes[index];
-            }
+            bool tutorial = next != null;
             LayerMatrix();
 
             var f = new Fight();
@@ -470,24 +465,24 @@ namespace Player
             return vehicle;
         }
 
-        static VechicleController Tank(Fight f, string name, float x, float z, float health, Transform[] route = null)
+        static VechicleController Tank(string name, float x, float z, float health, Transform[] route = null)
         {
             return Vehicle(name, new Vector3(x, 3, z), new Vector3(8, 5, 12), health, 150, true, 6, route);
         }
 
-        static VechicleController Truck(Fight f, string name, float x, float z, float health, Transform[] route, bool enemy = true)
+        static VechicleController Truck(string name, float x, float z, float health, Transform[] route, bool enemy = true)
         {
             return Vehicle(name, new Vector3(x, 3, z), new Vector3(6, 5, 10), health, 100, enemy, 5, route);
         }
 
-        static VechicleController Heli(Fight f, string name, float x, float y, float z, float health, Transform[] route = null)
+        static VechicleController Heli(string name, float x, float y, float z, float health, Transform[] route = null)
         {
             var heli = Vehicle(name, new Vector3(x, y, z), new Vector3(10, 4, 10), health, 200, true, 8, route);
             Rotor(heli.gameObject, "rotor", 20);
             return heli;
         }
 
-        static GameObject House(Fight f, string name, float x, float z, float health, bool enemy = true, Vector3? size = null)
+        static GameObject House(string name, float x, float z, float health, bool enemy = true, Vector3? size = null)
         {
             var s = size ?? new Vector3(20, 20, 20);
             var go = Obj(name);

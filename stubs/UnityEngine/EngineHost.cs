@@ -80,7 +80,7 @@ namespace UnityEngine
         public static GameObject Find(string name) => Engine.Find(name, false);
         public static GameObject FindAny(string name) => Engine.Find(name, true);
 
-        public static GameObject[] RootObjects() => Engine.sceneObjects.Where(g => g.transform.parentT == null && !g.destroyed).ToArray();
+        public static GameObject[] RootObjects() => Engine.sceneObjects.Where(g => g.transform.parentT is null && !g.destroyed).ToArray();
 
         public static bool Click(string name)
         {

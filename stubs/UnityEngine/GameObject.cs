@@ -33,7 +33,7 @@ namespace UnityEngine
         public Transform transform => transformRef;
         public GameObject gameObject => this;
         public bool activeSelf => activeFlag;
-        public bool activeInHierarchy => activeFlag && (transformRef.parentT == null || transformRef.parentT.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => activeFlag && (transformRef.parentT is null || transformRef.parentT.gameObject.activeInHierarchy);
 
         internal void Attach(Component c)
         {
@@ -153,8 +153,8 @@ namespace UnityEngine
 
         public override string name
         {
-            get { return go != null ? go.name : base.name; }
-            set { if (go != null) go.name = value; else base.name = value; }
+            get { return go is null ? base.name : go.name; }
+            set { if (go is null) base.name = value; else go.name = value; }
         }
 
         public string tag

@@ -183,13 +183,14 @@ namespace UnityEngine
             if (Object.IsNull(obj))
                 return;
             var go = obj as GameObject;
-            var comps = go != null ? Subtree(go).SelectMany(g => g.components).ToList() : new List<Component> { obj as Component };
+            bool whole = go is object;
+            var comps = whole ? Subtree(go).SelectMany(g => g.components).ToList() : new List<Component> { obj as Component };
             if (comps[0] == null)
             {
                 obj.destroyed = true;
                 return;
             }
-            if (go == null && comps[0] is Transform)
+            if (!whole && comps[0] is Transform)
             {
                 Debug.LogError("Can't destroy Transform component of '" + obj.name + "'.");
                 return;
@@ -202,13 +203,13 @@ namespace UnityEngine
             }
             foreach (var mb in mbs.Where(m => m.awoken && !m.destroyed))
                 Send(mb, "OnDestroy");
-            if (go != null)
+            if (whole)
                 RemoveRef(go.transform.parentT?.children, go.transform);
             foreach (var c in comps)
             {
                 Forget(c);
                 RemoveRef(c.go.components, c);
-                if (go != null && !c.go.destroyed)
+                if (whole && !c.go.destroyed)
                 {
                     c.go.destroyed = true;
                     RemoveRef(sceneObjects, c.go);
@@ -245,14 +246,14 @@ namespace UnityEngine
         }
 
         internal static int RootIndex(Transform t) =>
-            sceneObjects.Where(g => g.transform.parentT == null).ToList().IndexOf(t.gameObject);
+            sceneObjects.Where(g => g.transform.parentT is null).ToList().IndexOf(t.gameObject);
 
         internal static GameObject Find(string name, bool includeInactive)
         {
             if (name.Contains("/"))
             {
                 var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                foreach (var root in sceneObjects.Where(g => g.transform.parentT == null && g.name == parts[0] && !g.destroyed))
+                foreach (var root in sceneObjects.Where(g => g.transform.parentT is null && g.name == parts[0] && !g.destroyed))
                 {
                     var t = root.transform.Find(parts[1]);
                     if (t != null && (includeInactive || t.gameObject.activeInHierarchy))
@@ -360,7 +361,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (var go in sceneObjects.Where(g => g.transform.parentT == null).ToArray())
+            foreach (var go in sceneObjects.Where(g => g.transform.parentT is null).ToArray())
                 DestroyNow(go);
             sceneObjects.Clear();
             behaviours.Clear();

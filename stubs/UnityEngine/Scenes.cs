@@ -19,7 +19,7 @@ namespace UnityEngine.SceneManagement
         public GameObject[] GetRootGameObjects()
         {
             var n = name;
-            return Engine.sceneObjects.Where(g => g.sceneName == n && g.transform.parentT == null && !g.destroyed).ToArray();
+            return Engine.sceneObjects.Where(g => g.sceneName == n && g.transform.parentT is null && !g.destroyed).ToArray();
         }
     }
 
@@ -72,7 +72,7 @@ namespace UnityEngine.SceneManagement
                 }
                 if (mode == LoadSceneMode.Single)
                 {
-                    foreach (var go in Engine.sceneObjects.Where(g => g.transform.parentT == null && !g.keepOnLoad).ToArray())
+                    foreach (var go in Engine.sceneObjects.Where(g => g.transform.parentT is null && !g.keepOnLoad).ToArray())
                         Engine.DestroyNow(go);
                     loaded.Clear();
                     activeName = name;

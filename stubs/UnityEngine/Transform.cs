@@ -20,18 +20,18 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentT == null ? localPos : parentT.TransformPoint(localPos); }
-            set { localPos = parentT == null ? value : parentT.InverseTransformPoint(value); }
+            get { return parentT is null ? localPos : parentT.TransformPoint(localPos); }
+            set { localPos = parentT is null ? value : parentT.InverseTransformPoint(value); }
         }
 
         public Quaternion rotation
         {
-            get { return parentT == null ? localRot : parentT.rotation * localRot; }
-            set { localRot = (parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value).normalized; }
+            get { return parentT is null ? localRot : parentT.rotation * localRot; }
+            set { localRot = (parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value).normalized; }
         }
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
+        public Vector3 lossyScale => parentT is null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Vector3 right => rotation * Vector3.right;
@@ -97,7 +97,7 @@ namespace UnityEngine
             get
             {
                 var t = this;
-                while (t.parentT != null)
+                while (t.parentT is not null)
                     t = t.parentT;
                 return t;
             }
@@ -151,11 +151,11 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex() => parentT == null ? Engine.RootIndex(this) : parentT.children.IndexOf(this);
+        public int GetSiblingIndex() => parentT is null ? Engine.RootIndex(this) : parentT.children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
         {
-            if (parentT == null)
+            if (parentT is null)
                 return;
             var list = parentT.children;
             list.Remove(this);
@@ -171,7 +171,7 @@ namespace UnityEngine
         internal RectTransform ReplaceWithRect()
         {
             var rt = new RectTransform { localPos = localPos, localRot = localRot, localScl = localScl, parentT = parentT, children = children };
-            if (parentT != null)
+            if (parentT is not null)
                 parentT.children[parentT.children.IndexOf(this)] = rt;
             foreach (var c in children)
                 c.parentT = rt;
