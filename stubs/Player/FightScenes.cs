@@ -163,7 +163,7 @@ namespace Player
             Zone(f, 0, 500);
             for (int i = 0; i < 2; i++)
             {
-                var heli = Heli("helicopter" + (i + 1), -40 + i * 80, Alt + 10, 0, 20, Route(f, "heli" + (i + 1), -40 + i * 80, 500));
+                var heli = Heli("helicopter" + (i + 1), 0, Alt + 10, 100 - i * 60, 12, Route(f, "heli" + (i + 1), 0, 500));
                 f.world.targets.Add(heli.gameObject);
             }
             var aa = House("aa_site", 150, 200, 15, true, new Vector3(16, 8, 16));
@@ -378,7 +378,7 @@ namespace Player
         static GameObject BonusWindow(Transform parent)
         {
             var window = Add<MissionCompleteWindow>(Rect("bonus_window", parent, false));
-            Add<Animator>(window.gameObject);
+            Add<Animator>(window.gameObject).events.Add(new AnimationEvent { stateName = "MissionCompleteWindowHide", functionName = "RealHide", time = 0.5f });
             window.logo = Image("bonus_logo", window.transform);
             window.currency = Image("bonus_currency", window.transform);
             window.title = Text("bonus_title", window.transform);
@@ -438,7 +438,7 @@ namespace Player
             f.world.missionZoneCollider = Add<MissionAreaCollider>(zone);
         }
 
-        // A vehicle centred at, driving its route in a loop when the route has more than one point.
+        // A vehicle centred on at; it drives its route, in a loop when the route has more than one point.
         static VechicleController Vehicle(string name, Vector3 at, Vector3 size, float health, long price, bool enemy, float speed, Transform[] route)
         {
             var go = Obj(name);

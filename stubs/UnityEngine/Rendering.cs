@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's camera, renderers, materials, animator, art assets and audio (no screen, no sound device).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -112,8 +113,26 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1;
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0) => state = stateName;
+        // The events the clips' assets hold: playing a state calls its functions on this object after their time.
+        public List<AnimationEvent> events = new List<AnimationEvent>();
+
+        public void Play(string stateName, int layer = -1, float normalizedTime = 0)
+        {
+            state = stateName;
+            foreach (var e in events)
+                if (e.stateName == stateName)
+                    foreach (var mb in GetComponents<MonoBehaviour>())
+                        if (Engine.FindMethod(mb.GetType(), e.functionName, 0) != null)
+                            mb.Invoke(e.functionName, e.time);
+        }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };
+    }
+
+    public class AnimationEvent
+    {
+        public string stateName;
+        public string functionName;
+        public float time;
     }
 
     public class Texture : Object
