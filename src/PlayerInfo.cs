@@ -124,10 +124,11 @@ public class PlayerInfo {
         if (Get("migration", true) < 0.0f)
         {
             // Первая версия
-            for(int i=1;i<MissionList.GetCount();i++)
+            MissionList.SetDefaults();
+            for(int i=MissionList.GetCount()-1;i>0;i--)
             {
-                // Reads in-memory states, so missions must already be loaded from prefs. Each
-                // completed mission i moves to index i+5, and index 0 is skipped.
+                // Each completed mission i moves to index i+5, and index 0 is skipped. Going down
+                // keeps a moved mission from being moved again.
                 if(MissionList.GetState(i) == MissionList.MissionState.Completed)
                 {
                     MissionList.DeleteComplete(i);

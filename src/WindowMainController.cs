@@ -155,10 +155,9 @@ public class WindowMainController : IWindow
 
 					}else if(PlayerInfo.Get(PlayerInfo.Param.CurrentFuel, false) < HangarPrefs.GetValue (PlayerInfo.Param.Fuel))
 					{
-						// Restarting the date at now while shortening the timer by the leftover
-						// keeps the partial interval only in the displayed countdown, not in the
-						// stored date.
-						PlayerPrefs.SetString ("fuel_date", System.DateTime.Now.ToBinary ().ToString ());
+						// The date moves back by the leftover, so the partial interval counts
+						// toward the next unit as the shortened timer shows.
+						PlayerPrefs.SetString ("fuel_date", System.DateTime.Now.AddSeconds (-lastTimer).ToBinary ().ToString ());
 						timer = timerSec - lastTimer;
 						FuelTime.enabled = true;
 					}

@@ -113,7 +113,7 @@ public class WindowShopController : IWindow  {
 			ButtonFuel.sprite     = ButtonFuelActive;
 			break;
 		}
-		for (int i = MoneyList.GetCountStart(); i < MoneyList.GetCountEnd(); i++)
+		for (int i = MoneyList.GetCountStart(); i <= MoneyList.GetCountEnd(); i++)
 		{
 			bool cond = false;
 			if (!ShopWindow.instance.aads.IsEnabled ()) {

@@ -53,6 +53,7 @@ namespace Tests
             if (!firstRun)
             {
                 PlayerInfo.Set("firststart", 0);
+                PlayerInfo.Set("migration", 0);
                 PlayerInfo.Set(PlayerInfo.Param.Money, 1000);
                 PlayerInfo.Set(PlayerInfo.Param.PremiumMoney, 0);
                 PlayerInfo.Set(PlayerInfo.Param.CurrentFuel, 50);
@@ -120,9 +121,19 @@ namespace Tests
         {
             var target = Find(path);
             Assert.True(target != null, "no active object: " + path);
-            var text = target.GetComponent<Text>().text;
+            var component = target.GetComponent<Text>();
+            if (!component.enabled)
+                return "";
+            var text = component.text;
             text = System.Text.RegularExpressions.Regex.Replace(text, "<color=#ffffff00>.*?</color>", "");
             return System.Text.RegularExpressions.Regex.Replace(text, "<[^>]*>", "");
+        }
+
+        public static string[] Children(string path)
+        {
+            var target = Find(path);
+            Assert.True(target != null, "no active object: " + path);
+            return target.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
         }
 
         public static bool Logged(string line) => EngineHost.Log.Contains(line);
