@@ -129,7 +129,7 @@ public static class Localizator
         { "refill_info", "Refill {0} rounds?" },
         { "refill_no_premium", "Not enough wings to refill. Get more in the shop?" },
         { "mission_failed", "Mission failed" },
-        { "lost_weapon", "Your drone is lost." },
+        { "lost_weapon", "The weapons you took are lost." },
         { "restore_restart", "Restart" },
         { "return_hangar", "To the hangar" },
         { "mission_complete", "Mission complete" },

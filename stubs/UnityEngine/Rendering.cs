@@ -128,6 +128,7 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };
     }
 
+    [Serializable]
     public class AnimationEvent
     {
         public string stateName;
