@@ -65,34 +65,9 @@ namespace Tests
         }
 
         /// <summary>
-        /// "a/b/c": the active object a, then its first active descendant b, and so on (as the
-        /// console player reads names); null when there is none.
+        /// Finds an object as the console player reads names ("a/b/c"); null when there is none.
         /// </summary>
-        public static GameObject Find(string path)
-        {
-            var names = path.Split('/');
-            var found = EngineHost.Find(names[0]);
-            for (int i = 1; i < names.Length && found != null; i++)
-            {
-                found = Descendant(found.transform, names[i]);
-            }
-            return found;
-        }
-
-        static GameObject Descendant(Transform parent, string name)
-        {
-            foreach (Transform child in parent)
-            {
-                if (!child.gameObject.activeSelf)
-                    continue;
-                if (child.name == name)
-                    return child.gameObject;
-                var found = Descendant(child, name);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
+        public static GameObject Find(string path) => Player.Program.Find(path);
 
         public static bool Shown(string path) => Find(path) != null;
 

@@ -126,22 +126,24 @@ namespace Player
             return 0;
         }
 
-        // "a/b/c": the active object a, then its first active descendant b, and so on.
         static GameObject Named(string path)
         {
-            GameObject found = null;
-            if (path != null)
-            {
-                var names = path.Split('/');
-                found = EngineHost.Find(names[0]);
-                for (int i = 1; i < names.Length && found != null; i++)
-                {
-                    found = Descendant(found.transform, names[i]);
-                }
-            }
+            var found = path == null ? null : Find(path);
             if (found == null)
             {
                 Console.WriteLine("no active object: " + path);
+            }
+            return found;
+        }
+
+        // "a/b/c": the active object a, then its first active descendant b, and so on.
+        public static GameObject Find(string path)
+        {
+            var names = path.Split('/');
+            var found = EngineHost.Find(names[0]);
+            for (int i = 1; i < names.Length && found != null; i++)
+            {
+                found = Descendant(found.transform, names[i]);
             }
             return found;
         }
