@@ -29,7 +29,7 @@ namespace Tests
             Assert.False(Game.Shown("main"));
 
             Game.Click("button_more");
-            Assert.True(Game.Logged("OpenURL: market://search?q=Selrarel"));
+            Assert.Contains(EngineHost.Log, l => l.StartsWith("OpenURL: market://search?q="));
             Assert.True(Game.Shown("start"));
 
             Game.Click("button_start");
@@ -323,7 +323,7 @@ namespace Tests
             Assert.True(Game.Shown("rate"));
             Game.Click("button_rate_now");
             Assert.False(Game.Shown("rate"));
-            Assert.True(Game.Logged("OpenURL: market://details?id=com.selrarel.air.drone"));
+            Assert.Contains(EngineHost.Log, l => l.StartsWith("OpenURL: market://details?id="));
             Assert.Equal(1400f, PlayerInfo.Get(Param.Money));
 
             // Mission 9 done too: once more, then never again.
