@@ -555,6 +555,7 @@ public class FightUIController : IFightUI
 						if (sqrDist < maxLockDistance2)
 						{
 							resultTarget = t.gameObject;
+							min = sqrDist;
 							lockerCursorRT.anchoredPosition = cross.anchoredPosition;
 							if (resultTarget == locked)
 								break;

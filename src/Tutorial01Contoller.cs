@@ -41,14 +41,14 @@ public class Tutorial01Contoller : ITutorialContoller {
         WorldManager.instance.drone.GetComponent<DronePhysics>().SetMoving(false);
 
         // Runs once, because the handler unsubscribes itself on the first joystick change. It then
-        // unfreezes the drone and starts polling after 4 seconds.
+        // unfreezes the drone and shows the pause hint after 4 seconds.
         WorldManager.instance.fightUI.GetJoystick().SetOnChanged(()=> {
 
             WorldManager.instance.fightUI.GetJoystick().SetOnChanged(null);
             tutorial.Hide();
             WorldManager.instance.drone.GetComponent<DronePhysics>().SetMoving(true);
 
-            InvokeRepeating("CheckIsPauseClosed", 4f, 0.5f);
+            Invoke("ShowPauseHint", 4f);
 
         });
 

@@ -20,6 +20,13 @@ public class WindowPauseController : MonoBehaviour
     GameObject hangarButton;
     GameObject restartButton;
 
+    void Awake()
+    {
+        // A window placed in the scene registers itself and starts hidden, as TopPanel does.
+        instance = this;
+        gameObject.SetActive(false);
+    }
+
     /// <summary>
     /// In the menu only the settings show; in a fight the window also leads back to the hangar
     /// and restarts the mission. onClosed runs whenever the window closes.

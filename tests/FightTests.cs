@@ -448,7 +448,7 @@ namespace Tests
         [Fact]
         public void EachTutorialRunsToItsEndAndSkipCompletes()
         {
-            // 01: autopilot, the stick hint, then the checkpoints.
+            // 01: autopilot, the stick hint, the settings hint, then the checkpoints.
             Fight(0);
             Wait(5.1f);
             Assert.Equal("Steer the drone with the stick.", Hint());
@@ -458,7 +458,14 @@ namespace Tests
             Stick(0, 10);
             Release();
             Assert.Null(Hint());
-            Wait(11);
+            Wait(4.1f);
+            Assert.Equal("Open the settings.", Hint());
+            Assert.False(EngineHost.Click("button_fire"));
+            Game.Click("button_pause");
+            Assert.Equal("Here you can invert the stick. Close the window to go on.", Hint());
+            Assert.False(Game.Shown("pause_hangar"));
+            Game.Click("pause_close");
+            Wait(7);
             Assert.Equal("Fly through all checkpoints: 2/3", Message());
             Place(new Vector3(0, 45, 330));
             Completes(3);

@@ -335,6 +335,8 @@ namespace Player
             ui.tutorial.hint = Text("tutorial_highlight_hint", ui.tutorial.transform);
 
             ui.missionCompletePopup = MissionComplete(ui, canvas, next);
+            // The scene's pause window: it hides itself on Awake until ShowPause opens it.
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/PauseWindow"), canvas).name = "PauseWindow";
             return ui;
         }
 
