@@ -33,7 +33,8 @@ public class GameAreaColliderController : MonoBehaviour {
         if (other.gameObject.layer == 8) {
             isPlayerInMissionArea = true;
             
-            if (WorldManager.instance != null)
+            // Only a return after leaving clears the countdown; the drone starts inside the area.
+            if (WorldManager.instance != null && leaveAreaTime > 0)
                 WorldManager.instance.fightUI.SetMessage(null);
         }
     }

@@ -235,6 +235,7 @@ public class GameController : MonoBehaviour
         Application.OpenURL("market://details?id=com.selrarel.air.drone");
         // The 200 money bonus is added on every call, whether or not the store page was used.
         PlayerInfo.Add(PlayerInfo.Param.Money, 200);
+        ShopWindow.instance.buyer.SetValues();
     }
 
     public void ShowRate()

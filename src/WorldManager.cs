@@ -30,7 +30,6 @@ public class WorldManager : BaseManager
 
     [Tooltip("Награда за выполнение миссии")]
     public long missionReward = 1000;
-    public long missionRewardPremium = 0;
     [Tooltip("Премиум за полное здоровье в конце миссии")]
     public long healthBonus = 10;
 
@@ -74,7 +73,8 @@ public class WorldManager : BaseManager
         // Spending from a full tank starts the refill clock from now, not from an old date.
         if (PlayerInfo.Get(PlayerInfo.Param.CurrentFuel) >= HangarPrefs.GetValue(PlayerInfo.Param.Fuel))
             PlayerPrefs.SetString("fuel_date", DateTime.Now.ToBinary().ToString());
-        PlayerInfo.Ded(PlayerInfo.Param.CurrentFuel, Constants.fuelToStart);
+        // Continue and the restarts skip the menu's fuel check: the tank is never taken below zero.
+        PlayerInfo.Ded(PlayerInfo.Param.CurrentFuel, Mathf.Min(Constants.fuelToStart, PlayerInfo.Get(PlayerInfo.Param.CurrentFuel)));
 
         bonuses = new BonusesManager();
         startAmmo = new int[Enum.GetNames(typeof(Constants.Weapons)).Length];
@@ -270,7 +270,7 @@ public class WorldManager : BaseManager
             missionController.LevelComplete();
         MissionList.SetComplete(Constants.currentScene);
 
-        bonuses.AddBonus(BonusesManager.MissionBonus.TARGETDESTROYED, new BonusesManager.BonusValue(missionReward, missionRewardPremium));
+        bonuses.AddBonus(BonusesManager.MissionBonus.TARGETDESTROYED, new BonusesManager.BonusValue(missionReward));
         bonuses.Calculate();
         PlayerInfo.ResetAmmo();
 

@@ -329,8 +329,14 @@ namespace Tests
             Assert.InRange(first, 7, 9);
             Wait(4);
             Assert.Equal(first - 4, int.Parse(Game.Text("message").Split('\n')[1]));
+            // Back inside: the countdown is gone and the drone flies on.
+            Place(new Vector3(0, 30, 0));
+            Wait(1);
+            Assert.Null(Message());
+            Wait(10);
             Assert.NotNull(World.GetDrone());
-            Wait(5);
+            Place(new Vector3(0, 30, 850));
+            Wait(12);
             AssertLost();
             Game.NoErrors();
         }
@@ -346,8 +352,9 @@ namespace Tests
                 Wait(1);
             Assert.True(World.isMissionComplete, "all three targets destroyed");
 
-            // One window per bonus, each after Next.
+            // One window per bonus, each after Next; the top panel counts the reward up.
             Wait(3);
+            Assert.Equal("2.0K", Game.Text("top_panel_money"));
             var titles = new List<string>();
             while (Game.Shown("button_next"))
             {
@@ -357,11 +364,12 @@ namespace Tests
                 Game.Click("button_next");
                 Wait(1.5f);
             }
-            Assert.Equal(new[] { "Targets destroyed 5", "Golden wings 10", "Enemies destroyed +600" }, titles);
+            Assert.Equal(new[] { "Targets destroyed +1000", "Golden wings 10", "Enemies destroyed +600" }, titles);
             Assert.True(Game.Shown("mission_final"));
             Assert.Equal("1000+1600", Game.Text("summary_money"));
             Assert.Equal(2600, PlayerInfo.Get(Param.Money));
-            Assert.Equal(15, PlayerInfo.Get(Param.PremiumMoney));
+            Assert.Equal(10, PlayerInfo.Get(Param.PremiumMoney));
+            Assert.Equal(new[] { "button_hangar" }, Game.Children("mission_final").Where(n => n.StartsWith("button_")));
 
             Game.Click("button_hangar");
             EngineHost.Step(3);
@@ -450,7 +458,9 @@ namespace Tests
         {
             // 01: autopilot, the stick hint, the settings hint, then the checkpoints.
             Fight(0);
-            Wait(5.1f);
+            Wait(1);
+            Assert.Equal("Autopilot", Message());
+            Wait(4.1f);
             Assert.Equal("Steer the drone with the stick.", Hint());
             Vector3 held = Drone.position;
             Wait(1);
@@ -537,6 +547,13 @@ namespace Tests
             Completes(6);
             Game.NoErrors();
 
+            // 06: its instruction once the popup is closed.
+            Fight(5);
+            Game.Click("popup_first");
+            Wait(1);
+            Assert.Equal("Destroy all enemies to finish the training.", Message());
+            Game.NoErrors();
+
             // The scripted battle: steering, autopilot legs, the tank, then rockets on the helicopter.
             Game.Start();
             EngineHost.LoadScene(Player.FightScenes.BattleScene);
@@ -564,8 +581,9 @@ namespace Tests
             Completes(3);
             Game.NoErrors();
 
-            // Skip: the tutorial completes at once; Continue, after the bonus windows, loads the next one.
-            Fight(0);
+            // Skip: the tutorial completes at once; Continue, after the bonus windows, loads the next one
+            // and takes no fuel below zero.
+            Fight(0, () => PlayerInfo.Set(Param.CurrentFuel, Constants.fuelToStart));
             Game.Click("button_skip");
             Assert.True(World.isMissionComplete, "skipped tutorial complete");
             Assert.Equal(1, PlayerInfo.Get("Tutorial01"));
@@ -578,6 +596,7 @@ namespace Tests
             Game.Click("button_continue");
             EngineHost.Step(3);
             Assert.Equal("Tutorial02", EngineHost.ActiveSceneName);
+            Assert.Equal(0, PlayerInfo.Get(Param.CurrentFuel));
             Game.NoErrors();
         }
 
@@ -609,7 +628,7 @@ namespace Tests
             Assert.Equal(-125, World.bonuses.GetBonus(MissionBonus.CIVILIANS).money);
             Assert.Equal(5, World.bonuses.GetBonus(MissionBonus.GOLDENWINGS).premium);
             Assert.Equal(1000 + 1000 + 330 - 125, PlayerInfo.Get(Param.Money));
-            Assert.Equal(5 + 5, PlayerInfo.Get(Param.PremiumMoney));
+            Assert.Equal(5, PlayerInfo.Get(Param.PremiumMoney));
             Assert.Equal(0, PlayerInfo.GetWeaponAmmo(Weapons.RocketSimple) + PlayerInfo.GetWeaponAmmo(Weapons.Explosive));
 
             var penalty = new BonusesManager();

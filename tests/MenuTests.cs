@@ -325,6 +325,7 @@ namespace Tests
             Assert.False(Game.Shown("rate"));
             Assert.Contains(EngineHost.Log, l => l.StartsWith("OpenURL: market://details?id="));
             Assert.Equal(1400f, PlayerInfo.Get(Param.Money));
+            Assert.Equal("1,400", Game.Text("main_money"));
 
             // Mission 9 done too: once more, then never again.
             Game.Click("button_next");

@@ -210,7 +210,7 @@ namespace Player
             Physics.IgnoreLayerCollision(MarkerLayer, 10);
         }
 
-        // next: the scene that Continue loads, in a tutorial; a mission offers a restart instead.
+        // next: the scene that Continue loads, in a tutorial.
         static Fight Begin(float droneZ, long reward, string next = null, Mission mission = Mission.Destroy)
         {
             bool tutorial = next != null;
@@ -227,7 +227,6 @@ namespace Player
             Add<ExplosionManager>(managers);
             f.world.mission = mission;
             f.world.missionReward = reward;
-            f.world.missionRewardPremium = tutorial ? 0 : 5;
             f.world.healthBonus = 10;
 
             Add<ShopWindow>("ShopWindow");
@@ -372,7 +371,6 @@ namespace Player
             else
             {
                 Localized("button_hangar_text", Button("button_hangar", final, ui, "GoHangar").transform, "return_hangar");
-                Localized("button_restart_text", Button("button_restart", final, ui, "RestoreRestart").transform, "restart");
             }
             return popup;
         }
