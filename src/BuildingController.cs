@@ -9,6 +9,7 @@ public class BuildingController : MonoBehaviour, IDestroyableEnemy
     [Tooltip("Является ли врагом")]
     public bool isEnemy = false;
     float disableTime = 0;
+    bool died = false;
     Collider collider;
 
     public float startHealth { get; private set; }
@@ -177,6 +178,10 @@ public class BuildingController : MonoBehaviour, IDestroyableEnemy
 
     void OnDied()
     {
+        // Hits later in the same frame, before Destroy takes effect, report nothing more.
+        if (died)
+            return;
+        died = true;
         WorldManager.instance.ObjectDied(this);
     }
 }

@@ -23,6 +23,8 @@ public class StageMissionController : IWindow
 
             // Each child must exist; index i maps to the name with i + 1.
             missionList[i] = gameObject.getChildGameObject("mission" + (i + 1));
+            // Show runs this again: the earlier listener goes, so a click calls ClickMission once.
+            missionList[i].GetComponent<Button>().onClick.RemoveAllListeners();
             missionList[i].GetComponent<Button>().onClick.AddListener(() =>
             {
                 ClickMission(i);

@@ -189,12 +189,12 @@ public class VechicleController : MonoBehaviour, IDestroyableEnemy
                         // With a rigidbody, step is applied as a force every physics tick, so
                         // speed acts as acceleration rather than a fixed velocity.
                         this.rb.AddForce(step);
-                        // Facing follows the velocity only above a speed of 1, so the heading
-                        // stays stable when nearly stopped.
+                        // Facing follows the velocity, with the model's correction, only above
+                        // a speed of 1, so the heading stays stable when nearly stopped.
                         if (this.rb.velocity.sqrMagnitude > 1)
                         {
                             var rotation = rb.rotation;
-                            rotation.eulerAngles = new Vector3(rotation.eulerAngles.x, Mathf.Atan2(this.rb.velocity.x, this.rb.velocity.z) * Mathf.Rad2Deg, rotation.eulerAngles.z);
+                            rotation.eulerAngles = new Vector3(rotation.eulerAngles.x, Mathf.Atan2(this.rb.velocity.x, this.rb.velocity.z) * Mathf.Rad2Deg + angleCorr, rotation.eulerAngles.z);
                             this.rb.MoveRotation(rotation);
                         }
                     } else
@@ -321,10 +321,12 @@ public class VechicleController : MonoBehaviour, IDestroyableEnemy
     
 	/// <summary>
 	/// When health reaches zero or below, ObjectDied is reported once and the object is destroyed;
-	/// further hits in the same frame can report it again.
+	/// further hits in the same frame, before the destroy takes effect, are ignored.
 	/// </summary>
 	public void Hit(float damage, bool isBigBullet = true, bool expl = true)
 	{
+		if (this.health <= 0)
+			return;
 		this.health -= damage;
 		if (this.health <= 0)
 		{

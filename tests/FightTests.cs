@@ -274,8 +274,11 @@ namespace Tests
             var tank = Get<VechicleController>("gun_tank");
             var heli = Get<VechicleController>("helicopter");
             Vector3 tankStart = tank.transform.position, heliStart = heli.transform.position;
+            // A model built facing sideways: it keeps that correction while it drives along +z.
+            tank.angleCorr = 90;
             Wait(3);
             Assert.True(tank.transform.position.z > tankStart.z + 5, "the tank drives to its next waypoint");
+            Assert.Equal(90, tank.transform.eulerAngles.y, 1);
             Assert.True((heli.transform.position - heliStart).magnitude > 5, "the helicopter flies its route");
 
             // Circling low round the tank (full right stick: a 38-unit circle), in reach of its gun and the AA.
@@ -610,6 +613,25 @@ namespace Tests
             Assert.Equal(0, World.bonuses.GetBonus(MissionBonus.ENEMY).money);
             Assert.Equal(-250, World.bonuses.GetBonus(MissionBonus.CIVILIANS).money);
             Assert.Equal(1, PlayerInfo.Get(Param.DestroyedTotal));
+        }
+
+        [Fact]
+        public void OneVolleyPaysEachKillOnce()
+        {
+            // All eight pellets of a shot land in one step: the hits after the kill pay nothing more.
+            Fight(Mission01, () => PlayerInfo.SetWeaponAmmo(Weapons.Shotgun, 2));
+            Get<VechicleController>("tank2").Hit(6);
+            Place(new Vector3(0, 3, 400));
+            Shoot();
+            Wait(0.2f);
+            Assert.True(Gone("tank2"), "the volley destroyed tank2");
+            Get<BuildingController>("depot").Hit(13);
+            Place(new Vector3(0, 10, 225));
+            Shoot();
+            Wait(0.2f);
+            Assert.True(Gone("depot"), "the volley destroyed the depot");
+            Assert.Equal(2, PlayerInfo.Get(Param.DestroyedTotal));
+            Assert.Equal(150 + 300, World.bonuses.GetBonus(MissionBonus.ENEMY).money);
         }
 
         [Fact]
