@@ -8,7 +8,7 @@ using State = MissionList.MissionState;
 namespace Tests
 {
     /// <summary>
-    /// The menu's jobs (issue 3), each played through the "UI" scene as a user would, then the
+    /// The menu's jobs, each played through the "UI" scene as a user would, then the
     /// rules they rest on.
     /// </summary>
     public class MenuTests
