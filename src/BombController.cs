@@ -15,7 +15,6 @@ public class BombController : MonoBehaviour
     public void Launch(Vector3 from)
     {
         Dordevel.SoundManager.Play("bomb");
-        this.damage = this.damage;
         this.transform.position = from;
         this.transform.forward = WorldManager.instance.GetDrone().transform.forward;
 

@@ -22,7 +22,7 @@ public class EndFuelWindow : MonoBehaviour
         if (EndFuelScreen == null)
         {
             GameObject o = Resources.Load("UI/FuelPopup") as GameObject;
-            EndFuelScreen = Instantiate(o, o.transform.position, o.transform.rotation) as GameObject;
+            EndFuelScreen = Instantiate(o, o.transform.position, o.transform.rotation);
             EndFuelScreen.name = "FuelPopup";
             EndFuelScreen.SetActive(false);
         }
@@ -39,7 +39,7 @@ public class EndFuelWindow : MonoBehaviour
         if (EndFuelScreen == null)
         {
             GameObject o = Resources.Load("UI/FuelPopup") as GameObject;
-            EndFuelScreen = Instantiate(o, o.transform.position, o.transform.rotation) as GameObject;
+            EndFuelScreen = Instantiate(o, o.transform.position, o.transform.rotation);
             EndFuelScreen.name = "FuelPopup";
             EndFuelScreen.SetActive(false);
         }

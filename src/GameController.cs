@@ -34,7 +34,7 @@ public class GameController : MonoBehaviour
         wazzapsPrefab = GameObject.Find("UnityDordevelSDKPlugin");
         if (wazzapsPrefab == null)
         {
-            wazzapsPrefab = Instantiate(Resources.Load("DordevelSDK/UnityDordevelSDKPlugin") as GameObject) as GameObject;
+            wazzapsPrefab = Instantiate(Resources.Load("DordevelSDK/UnityDordevelSDKPlugin") as GameObject);
             // Instantiate appends "(Clone)" to the name, so the name is reset here for the Find
             // above to match next time.
             wazzapsPrefab.name = "UnityDordevelSDKPlugin";

@@ -27,7 +27,7 @@ public class MissionCompleteWindow : MonoBehaviour {
 		if (bonusData.premium > 0) {
 			currency.sprite = premium;
 			bonus.color = Color.white;
-			bonus.text = Mathf.Abs((float)bonusData.premium).ToString();
+			bonus.text = Mathf.Abs(bonusData.premium).ToString();
 		} else {
 			currency.sprite = money;
 			if (bonusData.money > 0) {
@@ -41,7 +41,7 @@ public class MissionCompleteWindow : MonoBehaviour {
 			} else {
 				sign.text = "";
 			}
-			bonus.text = Mathf.Abs((float)bonusData.money).ToString();
+			bonus.text = Mathf.Abs(bonusData.money).ToString();
 		}
 
 	}
@@ -52,9 +52,9 @@ public class MissionCompleteWindow : MonoBehaviour {
 
 		// The top panel counts up only gains. A money loss is displayed here but not counted.
 		if(bonusData.premium > 0) {
-			TopPanel.CountPremium((int) Mathf.Abs((float)bonusData.premium), true);
+			TopPanel.CountPremium((int) Mathf.Abs(bonusData.premium), true);
 		} else if (bonusData.money > 0) {
-			TopPanel.CountMoney((int) Mathf.Abs((float)bonusData.money), true);
+			TopPanel.CountMoney((int) Mathf.Abs(bonusData.money), true);
 		}
 	}
 

@@ -96,7 +96,7 @@ public class ShootingEnemyController : MonoBehaviour {
 
                 return null;
 			} else {
-				return result.gameObject;
+				return result;
 			}
     }
 

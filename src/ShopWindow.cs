@@ -31,7 +31,7 @@ public class ShopWindow : MonoBehaviour
         if (ShopScreen == null)
         {
             GameObject o = Resources.Load("UI/ShopScreen") as GameObject;
-            ShopScreen = Instantiate(o, o.transform.position, o.transform.rotation) as GameObject;
+            ShopScreen = Instantiate(o, o.transform.position, o.transform.rotation);
             ShopScreen.name = "ShopScreen";
             ShopScreen.GetComponent<WindowShopController>().Init();
             // Hiding waits one frame, so the new screen stays active through its first frame after

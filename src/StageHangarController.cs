@@ -141,7 +141,7 @@ public class StageHangarController : IWindow
                 PrefBuy.SetActive(true);
                 PrefMaxText.enabled = false;
             }
-            GameObject o = Instantiate(PrefObject, PrefObject.transform.position, PrefObject.transform.rotation) as GameObject;
+            GameObject o = Instantiate(PrefObject, PrefObject.transform.position, PrefObject.transform.rotation);
             o.transform.SetParent(HangarInner.transform);
             o.name = "hangar_pref" + i;
             // SetParent keeps the world transform by default, so the local scale is reset to 1

@@ -141,7 +141,7 @@ public class StageWeaponController : IWindow
 				WeaponBuyed.enabled = false;
 			}
 
-			GameObject Weapon = Instantiate (WeaponObject, WeaponObject.transform.position, WeaponObject.transform.rotation) as GameObject;
+			GameObject Weapon = Instantiate (WeaponObject, WeaponObject.transform.position, WeaponObject.transform.rotation);
 			Weapon.transform.SetParent (WeaponInner.transform);
 			Weapon.transform.localScale = new Vector3 (1, 1, 1);
 			Weapon.name = "weapon_num" + i;

@@ -133,7 +133,7 @@ public class WindowShopController : IWindow  {
 				ShopFreeText.text = MoneyList.GetCellText (i);
 				ShopPrice.text = MoneyList.GetPriceText (i);
 				ShopPriceText.text = MoneyList.GetPriceTextBuy (i);
-				GameObject currentShop = Instantiate (ShopObject, ShopObject.transform.position, ShopObject.transform.rotation) as GameObject;
+				GameObject currentShop = Instantiate (ShopObject, ShopObject.transform.position, ShopObject.transform.rotation);
 				currentShop.transform.SetParent (ShopInner.transform);
 				currentShop.transform.localScale =  new Vector3(1f, 1f, 1f);
 				currentShop.name = "shop_cell" + i;
@@ -166,10 +166,10 @@ public class WindowShopController : IWindow  {
 					ShopWindow.instance.buyer.SetValues (false);
 					Dictionary<string,object> parametrs = new Dictionary<string,object>();
 					if(GameController.instance==null){
-						parametrs.Add("current_level", Constants.missionScenes[Constants.currentScene].ToString());
+						parametrs.Add("current_level", Constants.missionScenes[Constants.currentScene]);
 					}
 					for(int k=0;k<MissionList.GetCount();k++){
-						parametrs.Add(Constants.missionScenes[k].ToString(),MissionList.GetState(k).ToString());
+						parametrs.Add(Constants.missionScenes[k],MissionList.GetState(k).ToString());
 					}
 					Analytics.LogEvent("shop_video_money",parametrs);
 				});
@@ -180,10 +180,10 @@ public class WindowShopController : IWindow  {
 					ShopWindow.instance.buyer.SetValues (false);
 					Dictionary<string,object> parametrs = new Dictionary<string,object>();
 					if(GameController.instance==null){
-						parametrs.Add("current_level", Constants.missionScenes[Constants.currentScene].ToString());
+						parametrs.Add("current_level", Constants.missionScenes[Constants.currentScene]);
 					}
 					for(int k=0;k<MissionList.GetCount();k++){
-						parametrs.Add(Constants.missionScenes[k].ToString(),MissionList.GetState(k).ToString());
+						parametrs.Add(Constants.missionScenes[k],MissionList.GetState(k).ToString());
 					}
 					Analytics.LogEvent("shop_video_fuel",parametrs);
 				});

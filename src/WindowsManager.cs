@@ -125,7 +125,7 @@ public class WindowsManager : BaseManager{
 					Dictionary<string,object> parametrs = new Dictionary<string,object>();
 					for(int k=0;k<MissionList.GetCount();k++){
 						// Dictionary.Add throws if two mission scene names repeat.
-						parametrs.Add(Constants.missionScenes[k].ToString(),MissionList.GetState(k).ToString());
+						parametrs.Add(Constants.missionScenes[k],MissionList.GetState(k).ToString());
 					}
 					Analytics.LogEvent("fuel_end",parametrs);
 					EndFuelWindow.Show ();
