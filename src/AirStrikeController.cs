@@ -9,7 +9,7 @@ public class AirStrikeController : MonoBehaviour {
 	public float height = 150;
 	private bool isMoving;
 	private Vector3 to;
-    private Vector3 toH;
+    private Vector3 groundTarget;
 
 	private bool isShoot;
 
@@ -46,19 +46,19 @@ public class AirStrikeController : MonoBehaviour {
         if (WorldManager.instance.GetDrone() != null) {
             // The ground-level point is kept for the blast; to is lifted to flight height for the
             // path.
-            this.toH = to;
+            this.groundTarget = to;
             to = new Vector3(to.x, this.height, to.z);
             Vector3 from = WorldManager.instance.GetDrone().GetPosition();
             from = new Vector3(from.x, this.height, from.z);
-            var td = from - to;
+            var targetToDrone = from - to;
             // The start point is one height-length beyond the drone and offset sideways by the
             // full drone-to-target distance, so the plane arrives from the side.
-            Vector3 middle = td.normalized * this.height + from + Quaternion.Euler(0, -90, 0) * td;
-            middle = new Vector3(middle.x, this.height, middle.z);
-            this.transform.eulerAngles = new Vector3(0, Mathf.Atan2(to.x - middle.x, to.z - middle.z) * Mathf.Rad2Deg, 0);
-            this.transform.position = middle;
+            Vector3 start = targetToDrone.normalized * this.height + from + Quaternion.Euler(0, -90, 0) * targetToDrone;
+            start = new Vector3(start.x, this.height, start.z);
+            this.transform.eulerAngles = new Vector3(0, Mathf.Atan2(to.x - start.x, to.z - start.z) * Mathf.Rad2Deg, 0);
+            this.transform.position = start;
             // The plane moves 5 units per frame on the horizontal plane.
-            this.step = (to - middle).normalized * 5;
+            this.step = (to - start).normalized * 5;
             this.step = new Vector3(this.step.x, 0, this.step.z);
 			this.to = to;
 
@@ -73,13 +73,13 @@ public class AirStrikeController : MonoBehaviour {
 
     public void MakeExplosionB()
     {
-		WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Big, this.toH, Vector3.one * 5);
+		WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Big, this.groundTarget, Vector3.one * 5);
         //VechicleController
         foreach (var item in WorldManager.instance.GetVechicles())
         {
             if (item != null)
             {
-                var m = (item.transform.position - this.toH).magnitude;
+                var m = (item.transform.position - this.groundTarget).magnitude;
                 if (m <= this.maxDamageAtRadius)
                 {
                     // Vehicles get no hit effect from this blast; the one big explosion above
@@ -94,7 +94,7 @@ public class AirStrikeController : MonoBehaviour {
         {
             if (item != null)
             {
-                var m = (item.transform.position - this.toH).magnitude;
+                var m = (item.transform.position - this.groundTarget).magnitude;
                 if (m <= this.maxDamageAtRadius)
                 {
                     item.Hit(this.maxDamage * (this.maxDamageAtRadius - m) / this.maxDamageAtRadius);

@@ -87,8 +87,8 @@ public class BonusesManager
         {
             // Premium is the health fraction times healthBonus, e.g. 50 of 200 health with
             // healthBonus 40 gives 10.
-            long health = (long)(WorldManager.instance.GetDrone().GetParam(DroneParam.Health) / WorldManager.instance.GetDrone().GetParam(DroneParam.MaxHealth) * WorldManager.instance.healthBonus);
-            AddBonus(MissionBonus.GOLDENWINGS, new BonusValue(0, health));
+            long healthPremium = (long)(WorldManager.instance.GetDrone().GetParam(DroneParam.Health) / WorldManager.instance.GetDrone().GetParam(DroneParam.MaxHealth) * WorldManager.instance.healthBonus);
+            AddBonus(MissionBonus.GOLDENWINGS, new BonusValue(0, healthPremium));
         }
 
         //calculate civilians bonus

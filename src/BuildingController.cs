@@ -86,7 +86,7 @@ public class BuildingController : MonoBehaviour, IDestroyableEnemy
         disableTime = time;
     }
 
-    void OnTriggerEnter(Collider collider)
+    void OnTriggerEnter(Collider other)
     {
         if (WorldManager.IsReady())
         {
@@ -95,19 +95,19 @@ public class BuildingController : MonoBehaviour, IDestroyableEnemy
 
                 // Contact from layer 8 reports DroneCrashed whether or not the building is
                 // explosive. Only an explosive building also takes 50 damage.
-                if (collider.gameObject.layer == 8)
+                if (other.gameObject.layer == 8)
                 {
                     if (isExplosive)
                         Hit(50);
-                    WorldManager.instance.DroneCrashed(collider.gameObject.transform.position);
+                    WorldManager.instance.DroneCrashed(other.gameObject.transform.position);
                 }
 
-                if (collider.gameObject.layer == 9 && collider.gameObject.activeSelf)
+                if (other.gameObject.layer == 9 && other.gameObject.activeSelf)
                 {
                     // The projectile is deactivated before damage is applied. Together with the
                     // activeSelf check above, this keeps a second trigger from counting it again.
-                    collider.gameObject.SetActive(false);
-                    BulletController bc = collider.GetComponent<BulletController>();
+                    other.gameObject.SetActive(false);
+                    BulletController bc = other.GetComponent<BulletController>();
                     if (bc != null)
                     {
                         health -= bc.damage;
@@ -115,32 +115,32 @@ public class BuildingController : MonoBehaviour, IDestroyableEnemy
                         // being destroyed.
                         if (health <= 0 && isExplosive)
                         {
-                            WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Big, collider.gameObject.transform.position, Vector3.one);
+                            WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Big, other.gameObject.transform.position, Vector3.one);
                             OnDied();
                             Destroy(gameObject);
                         }
                         else if (bc.isExplosive)
                         {
-                            WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Small, collider.gameObject.transform.position, Vector3.one);
+                            WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Small, other.gameObject.transform.position, Vector3.one);
                         }
                         else
                         {
-                            WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Shot, collider.gameObject.transform.position, Vector3.one);
+                            WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Shot, other.gameObject.transform.position, Vector3.one);
                         }
                     }
-                    RocketController rc = collider.GetComponent<RocketController>();
+                    RocketController rc = other.GetComponent<RocketController>();
                     if (rc != null)
                     {
                         health -= rc.damage;
                         if (health <= 0 && isExplosive)
                         {
-                            WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Big, collider.gameObject.transform.position, Vector3.one);
+                            WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Big, other.gameObject.transform.position, Vector3.one);
                             OnDied();
                             Destroy(gameObject);
                         }
                         else
                         {
-                            WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Small, collider.gameObject.transform.position, Vector3.one);
+                            WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Small, other.gameObject.transform.position, Vector3.one);
                         }
                     }
                 }

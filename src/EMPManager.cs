@@ -2,21 +2,21 @@ using UnityEngine;
 
 public class EMPManager : MonoBehaviour
 {
-    GOStack bombs;
+    GOStack pulses;
 
     void Start()
     {
         // Only three charges fit in the pool, so further shots do nothing until one is free.
-        bombs = new GOStack(Resources.Load("Weapons/EMP") as GameObject, 3, this.gameObject);
+        pulses = new GOStack(Resources.Load("Weapons/EMP") as GameObject, 3, this.gameObject);
     }
 
     public void Shot(Vector3 from)
     {
-        GameObject obj = bombs.Get();
+        GameObject pulse = pulses.Get();
 
-        if (obj != null)
+        if (pulse != null)
         {
-            obj.GetComponent<EMController>().Launch(from);
+            pulse.GetComponent<EMController>().Launch(from);
         }
     }
 }

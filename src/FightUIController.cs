@@ -69,7 +69,7 @@ public class FightUIController : IFightUI
 	public RadarController radar;
 
 	public float maxLockDistance = 100f;
-	float maxLockDistance2;
+	float maxLockDistanceSqr;
 	//Таргетинг
 	List<GameObject> targets = new List<GameObject>();
 	float unlockTime;
@@ -103,7 +103,7 @@ public class FightUIController : IFightUI
 	{
 		// Squared once so lock checks can compare against sqrMagnitude; 100 gives 10000. The
 		// distance is measured on the canvas around the crosshair, not in the world.
-		maxLockDistance2 = maxLockDistance * maxLockDistance;
+		maxLockDistanceSqr = maxLockDistance * maxLockDistance;
 		lockerCursorRT = lockerCursor.GetComponent<RectTransform>();
 		crossImage = cross.GetComponent<Image>();
 		SetMessage(null);
@@ -462,20 +462,20 @@ public class FightUIController : IFightUI
 	public void SwitchWeaponReal()
 	{
 		int index = choosenWeaponId;
-		int tries = index;
+		int candidate = index;
 		while (index == choosenWeaponId)
 		{
-			tries++;
+			candidate++;
 
-            if (tries >= ammoCount.Length)
-				tries = 0;
+            if (candidate >= ammoCount.Length)
+				candidate = 0;
 
 			// Stops after a full lap, so the loop ends when no other weapon qualifies.
-			if (tries == choosenWeaponId)
+			if (candidate == choosenWeaponId)
 				break;
 
-			if (initAmmoCount[tries] > 0)
-				index = tries;
+			if (initAmmoCount[candidate] > 0)
+				index = candidate;
 		}
 
 		choosenWeaponId = index;
@@ -513,8 +513,8 @@ public class FightUIController : IFightUI
             if(choosenWeapon == Constants.Weapons.Bomb)
                 cross.gameObject.SetActive(false);
             else {
-    			Vector3 po = WorldManager.instance.GetDrone().GetPosition() + WorldManager.instance.GetDrone().GetForward() * 100f;
-    			cross.anchoredPosition = GetScreenPosition( po );
+    			Vector3 aimPoint = WorldManager.instance.GetDrone().GetPosition() + WorldManager.instance.GetDrone().GetForward() * 100f;
+    			cross.anchoredPosition = GetScreenPosition( aimPoint );
     			cross.gameObject.SetActive(true);
             }
         }
@@ -552,7 +552,7 @@ public class FightUIController : IFightUI
 					// does not jump to another vehicle.
 					if (sqrDist < min || resultTarget == locked)
 					{
-						if (sqrDist < maxLockDistance2)
+						if (sqrDist < maxLockDistanceSqr)
 						{
 							resultTarget = t.gameObject;
 							min = sqrDist;
@@ -630,14 +630,14 @@ public class FightUIController : IFightUI
 		TargetLabel tLabel = target.GetComponentInChildren<TargetLabel>();
 		if(tLabel == null)
 		{
-			GameObject go2 = (GameObject)Instantiate(Resources.Load("UI/TargetLabel"));
-            go2.transform.SetParent(target.transform);
-            go2.transform.localPosition = Vector3.zero;
+			GameObject labelObject = (GameObject)Instantiate(Resources.Load("UI/TargetLabel"));
+            labelObject.transform.SetParent(target.transform);
+            labelObject.transform.localPosition = Vector3.zero;
             // SetParent keeps the world transform by default, so position and scale are reset to
             // sit exactly on the target.
-            go2.transform.localScale = Vector3.one;
+            labelObject.transform.localScale = Vector3.one;
 
-            tLabel = go2.GetComponent<TargetLabel>();
+            tLabel = labelObject.GetComponent<TargetLabel>();
         }
 		tLabel.Init();
 	}

@@ -14,28 +14,28 @@ public class LandCollider : MonoBehaviour {
         }
     }
 
-    private void OnTriggerEnter(Collider collision)
+    private void OnTriggerEnter(Collider other)
     {
         if (WorldManager.IsReady() == false)
             return;
         // Projectiles hitting the ground spawn an effect and are deactivated so their pooled
         // objects can be reused.
-        if (collision.gameObject.layer == 9)
+        if (other.gameObject.layer == 9)
         {
-            var b = collision.GetComponent<BulletController>();
-            if (b != null)
+            var bullet = other.GetComponent<BulletController>();
+            if (bullet != null)
             {
-                if (b.isExplosive)
+                if (bullet.isExplosive)
                 {
-                    WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Small, collision.gameObject.transform.position, Vector3.one);
+                    WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Small, other.gameObject.transform.position, Vector3.one);
                 } else
                 {
-                    WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Shot, collision.gameObject.transform.position, Vector3.one);
+                    WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Shot, other.gameObject.transform.position, Vector3.one);
                 }
             } else
-                WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Small, collision.gameObject.transform.position, Vector3.one);
+                WorldManager.instance.MakeExplosion(ExplosionManager.Explosion.Small, other.gameObject.transform.position, Vector3.one);
 
-            collision.gameObject.SetActive(false);
+            other.gameObject.SetActive(false);
             
            
         }

@@ -60,14 +60,14 @@ public class MissionCompleteController : MonoBehaviour
 
             foreach (var item in WorldManager.instance.bonuses.GetActiveBonuses())
             {
-                var sc =
+                var screen =
                     Instantiate(screenTpl);
-                sc.transform.SetParent(panel.transform);
-                sc.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
-                sc.GetComponent<RectTransform>().localScale = Vector2.one;
-                sc.SetActive(false);
-                sc.GetComponent<MissionCompleteWindow>().Init(item);
-                screens.Add(sc.GetComponent<MissionCompleteWindow>());
+                screen.transform.SetParent(panel.transform);
+                screen.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
+                screen.GetComponent<RectTransform>().localScale = Vector2.one;
+                screen.SetActive(false);
+                screen.GetComponent<MissionCompleteWindow>().Init(item);
+                screens.Add(screen.GetComponent<MissionCompleteWindow>());
             }
 
             nextButton.SetActive(false);

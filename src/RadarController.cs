@@ -53,8 +53,8 @@ public class RadarController : MonoBehaviour
     {
         if (WorldManager.instance.GetDrone() != null)
         {
-            var tmp = WorldManager.instance.GetDrone().GetPosition();
-            dronePos = new Vector2(tmp.x, tmp.z);
+            var droneWorldPos = WorldManager.instance.GetDrone().GetPosition();
+            dronePos = new Vector2(droneWorldPos.x, droneWorldPos.z);
             Vector2 dronefwd = new Vector2(WorldManager.instance.GetDrone().GetForward().x,
                                            WorldManager.instance.GetDrone().GetForward().z);
             foreach (var item in friends)

@@ -15,25 +15,25 @@ public class RocketManager : MonoBehaviour
     public void Shot(Vector3 from, Vector3 direction, float damage, int layer)
     {
         // When the pool returns nothing, the shot is dropped.
-        var gameObject = rockets.Get();
-        if (gameObject != null)
+        var rocket = rockets.Get();
+        if (rocket != null)
         {
             // The target is a point. For example, from (0,0,0) plus direction (0,0,20) gives
             // (0,0,20).
             var target = from + direction;
-            gameObject.gameObject.layer = layer;
-            gameObject.GetComponent<RocketController>()
+            rocket.layer = layer;
+            rocket.GetComponent<RocketController>()
                 .Launch(from, target, damage);
         }
     }
 
     public void Shot(Vector3 from, Transform target, Vector3 direction, float damage, int layer)
     {
-        var gameObject = rockets.Get();
-        if (gameObject != null)
+        var rocket = rockets.Get();
+        if (rocket != null)
         {
-            gameObject.gameObject.layer = layer;
-            gameObject.GetComponent<RocketController>()
+            rocket.layer = layer;
+            rocket.GetComponent<RocketController>()
                 .Launch(from, target, direction, damage);
         }
     }

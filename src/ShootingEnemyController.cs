@@ -54,10 +54,10 @@ public class ShootingEnemyController : MonoBehaviour {
 	    // A radius of zero or less turns shooting off entirely.
 	    if (this.attackRadius > 0)
 	    {
-            var p = GetActiveNearestTarget();
-            if (p != null && nextShot < Time.time)
+            var target = GetActiveNearestTarget();
+            if (target != null && nextShot < Time.time)
             {
-                Shot(p);
+                Shot(target);
                 // Random.Range with floats includes both ends, so equal min and max gives a fixed
                 // reload time.
                 nextShot = Time.time + Random.Range(minReloadTime, maxReloadTime);
@@ -69,16 +69,16 @@ public class ShootingEnemyController : MonoBehaviour {
     {
         // Starting from the squared radius means only targets within range can be picked; a tie
         // keeps the later item in the array.
-        float minDist = this.attackRadiusSqr;
+        float minSqrDist = this.attackRadiusSqr;
         GameObject result = null;
         foreach (var item in targets)
         {
             if (item != null)
             {
-                var d = (item.transform.position - this.transform.position).sqrMagnitude;
-                if (d <= minDist)
+                var sqrDist = (item.transform.position - this.transform.position).sqrMagnitude;
+                if (sqrDist <= minSqrDist)
                 {
-                    minDist = d;
+                    minSqrDist = sqrDist;
                     result = item;
                 }
             }
@@ -88,7 +88,7 @@ public class ShootingEnemyController : MonoBehaviour {
         if (result == null) {
                 if (WorldManager.instance.GetDrone() != null)
                 {
-                    if ((WorldManager.instance.droneObject.transform.position - this.transform.position).sqrMagnitude <= minDist)
+                    if ((WorldManager.instance.droneObject.transform.position - this.transform.position).sqrMagnitude <= minSqrDist)
                         return WorldManager.instance.droneObject;
                     else
                         return null;

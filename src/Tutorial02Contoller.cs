@@ -43,8 +43,8 @@ public class Tutorial02Contoller : ITutorialContoller
     /// </summary>
     void CheckIsShooted()
     {
-        var bullets = FindObjectOfType <BulletController>();
-        if(bullets != null)
+        var bullet = FindObjectOfType <BulletController>();
+        if(bullet != null)
         {
             tutorial.Hide();
             WorldManager.instance.drone.GetComponent<DronePhysics>().SetMoving(true);

@@ -62,8 +62,8 @@ public class Tutorial03Contoller : ITutorialContoller
         // Either a rocket or a bullet counts, so the step also passes when the player fires
         // without switching weapons.
         var rocket = FindObjectOfType<RocketController>();
-        var bullets = FindObjectOfType<BulletController>();
-        if (rocket != null || bullets!=null)
+        var bullet = FindObjectOfType<BulletController>();
+        if (rocket != null || bullet!=null)
         {
             Analytics.LogEvent("tutorial_AddWeaponShooted");
             WorldManager.instance.drone.GetComponent<DronePhysics>().SetMoving(true);

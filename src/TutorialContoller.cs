@@ -164,9 +164,9 @@ public class TutorialContoller : ITutorialContoller
         }
     }
 
-    private void SetDirectionTarget(Vector3 dir)
+    private void SetDirectionTarget(Vector3 point)
     {
-        WorldManager.instance.fightUI.GetJoystick().SetTarget(dir);
+        WorldManager.instance.fightUI.GetJoystick().SetTarget(point);
     }
 
 

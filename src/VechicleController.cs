@@ -210,17 +210,17 @@ public class VechicleController : MonoBehaviour, IDestroyableEnemy
                 if (this.rb != null)
                 {
                     var rotation = rb.rotation;
-                    var quat = Mathf.Atan2(target.x - transform.position.x, target.z - transform.position.z) * Mathf.Rad2Deg + angleCorr;
+                    var targetYaw = Mathf.Atan2(target.x - transform.position.x, target.z - transform.position.z) * Mathf.Rad2Deg + angleCorr;
                     // Turns by at most angSpeed times fixedDeltaTime per tick toward the waypoint,
                     // using the shortest direction.
-                    rotation.eulerAngles += new Vector3(0, Mathf.DeltaAngle(rotation.eulerAngles.y, quat) > 0 ? angSpeed * Time.fixedDeltaTime : -angSpeed * Time.fixedDeltaTime, 0);
+                    rotation.eulerAngles += new Vector3(0, Mathf.DeltaAngle(rotation.eulerAngles.y, targetYaw) > 0 ? angSpeed * Time.fixedDeltaTime : -angSpeed * Time.fixedDeltaTime, 0);
                     // Snaps to the exact heading once the remaining angle is smaller than one
                     // tick's turn, so it cannot overshoot.
-                    if (Mathf.Abs(Mathf.DeltaAngle(rotation.eulerAngles.y, quat)) < angSpeed * Time.fixedDeltaTime)
+                    if (Mathf.Abs(Mathf.DeltaAngle(rotation.eulerAngles.y, targetYaw)) < angSpeed * Time.fixedDeltaTime)
                     {
                         this.isRotating = false;
                         this.isMoving = true;
-                        rotation.eulerAngles = new Vector3(rotation.eulerAngles.x, quat, rotation.eulerAngles.z);
+                        rotation.eulerAngles = new Vector3(rotation.eulerAngles.x, targetYaw, rotation.eulerAngles.z);
                     }
                     this.rb.MoveRotation(rotation);
                 } else
@@ -288,7 +288,7 @@ public class VechicleController : MonoBehaviour, IDestroyableEnemy
         }
     }
 
-    private void OnTriggerEnter(Collider collision)
+    private void OnTriggerEnter(Collider other)
     {
         if (WorldManager.IsReady() == false)
             return;
@@ -296,23 +296,23 @@ public class VechicleController : MonoBehaviour, IDestroyableEnemy
             return;
         if (this.gameObject.activeSelf == false)
             return;
-        if (collision.gameObject.layer == 9 || collision.gameObject.layer == 10)
+        if (other.gameObject.layer == 9 || other.gameObject.layer == 10)
         {
-            if (collision.gameObject.activeSelf)
+            if (other.gameObject.activeSelf)
             {
                 // Deactivated before damage is applied, so one projectile cannot trigger this
                 // twice.
-                collision.gameObject.SetActive(false);
-                var b = collision.GetComponent<BulletController>();
-                if (b != null)
+                other.gameObject.SetActive(false);
+                var bullet = other.GetComponent<BulletController>();
+                if (bullet != null)
                 {
-                    Hit(b.damage, b.isExplosive, true);
+                    Hit(bullet.damage, bullet.isExplosive, true);
                 }
 
-                var r = collision.GetComponent<RocketController>();
-                if (r != null)
+                var rocket = other.GetComponent<RocketController>();
+                if (rocket != null)
                 {
-                    Hit(r.damage, true, true);
+                    Hit(rocket.damage, true, true);
                 }
             }
         }
