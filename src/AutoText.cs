@@ -14,7 +14,7 @@ public class AutoText : MonoBehaviour
     string message;
     Text textComp;
 
-    int ri;
+    int soundIndex;
     string[] typeWrite = { "typewrite1", "typewrite2", "typewrite3" };
     IEnumerator TypeText()
     {
@@ -26,9 +26,9 @@ public class AutoText : MonoBehaviour
             // it.
             if(textComp.text.Length % 3 == 0 && !gameObject.tag.Equals("Nosound") )
             {
-                ri = Random.Range(0, typeWrite.Length);
+                soundIndex = Random.Range(0, typeWrite.Length);
 
-                SoundManager.Play(typeWrite[ri], false, true);
+                SoundManager.Play(typeWrite[soundIndex], false, true);
             }
             yield return new WaitForSeconds(letterPause);
         }

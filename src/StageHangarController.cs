@@ -149,10 +149,10 @@ public class StageHangarController : IWindow
             o.transform.localScale = new Vector3(1, 1, 1);
             // Copy of the loop index, because lambdas capturing i itself would all see its final
             // value.
-            int num = i;
+            int index = i;
             o.GetComponent<Button>().onClick.AddListener(() =>
             {
-                WindowMainController.instance.GeneralText.GetComponent<AutoText>().StartText(Localizator.s("hangar_pref_text" + (num + 1)));
+                WindowMainController.instance.GeneralText.GetComponent<AutoText>().StartText(Localizator.s("hangar_pref_text" + (index + 1)));
             });
             // Reflects the template state set above for this cell, so only buyable cells get a buy
             // listener.
@@ -160,7 +160,7 @@ public class StageHangarController : IWindow
             {
                 o.getChildGameObject("hangar_inner_buy").GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    BuyPrefs(currentList[num]);
+                    BuyPrefs(currentList[index]);
                 });
             }
         }

@@ -51,8 +51,8 @@ public class StageMissionController : IWindow
                 // argument: "mission3" keeps the digit 3 and gives index 2. A name without digits
                 // makes int.Parse throw.
                 string missionName = EventSystem.current.currentSelectedGameObject.name;
-                int missionNumString = int.Parse(Regex.Replace(missionName, "[^0-9]", string.Empty));
-                missionNum = missionNumString - 1;
+                int missionNumber = int.Parse(Regex.Replace(missionName, "[^0-9]", string.Empty));
+                missionNum = missionNumber - 1;
             }
             // Stored globally as the selected scene.
             Constants.currentScene = missionNum;

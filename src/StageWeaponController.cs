@@ -141,18 +141,18 @@ public class StageWeaponController : IWindow
 				WeaponBuyed.enabled = false;
 			}
 
-			GameObject Weapon = Instantiate (WeaponObject, WeaponObject.transform.position, WeaponObject.transform.rotation);
-			Weapon.transform.SetParent (WeaponInner.transform);
-			Weapon.transform.localScale = new Vector3 (1, 1, 1);
-			Weapon.name = "weapon_num" + i;
+			GameObject cell = Instantiate (WeaponObject, WeaponObject.transform.position, WeaponObject.transform.rotation);
+			cell.transform.SetParent (WeaponInner.transform);
+			cell.transform.localScale = new Vector3 (1, 1, 1);
+			cell.name = "weapon_num" + i;
 			// Copied per iteration so each listener captures its own index rather than the final
 			// value of the loop variable.
-			int N = i;
+			int index = i;
 
 			// Only cells still for sale get a buy listener. A bought cell's button does nothing.
 			if (WeaponBuy.activeSelf) {
-				Weapon.GetComponentInChildren<Button> ().onClick.AddListener (() => {
-					BuyWeapon (N);
+				cell.GetComponentInChildren<Button> ().onClick.AddListener (() => {
+					BuyWeapon (index);
 				});
 			}
 		}

@@ -136,18 +136,18 @@ public class WindowMainController : IWindow
 				timer = timerSec;
 				FuelTime.enabled = true;
 			} else {
-				long temp = System.Convert.ToInt64 (PlayerPrefs.GetString ("fuel_date"));
-				System.DateTime timerVariable = System.DateTime.FromBinary (temp);
+				long fuelDateBinary = System.Convert.ToInt64 (PlayerPrefs.GetString ("fuel_date"));
+				System.DateTime fuelDate = System.DateTime.FromBinary (fuelDateBinary);
 				// For example, 700 s elapsed gives 2 units, with 100 s already spent on the third.
-				int fuelToset = (int)System.DateTime.Now.Subtract (timerVariable).TotalSeconds / timerSec;
-				int lastTimer = (int)System.DateTime.Now.Subtract (timerVariable).TotalSeconds % timerSec;
+				int fuelToAdd = (int)System.DateTime.Now.Subtract (fuelDate).TotalSeconds / timerSec;
+				int leftoverSeconds = (int)System.DateTime.Now.Subtract (fuelDate).TotalSeconds % timerSec;
 				float currentFuel = PlayerInfo.Get(PlayerInfo.Param.CurrentFuel, false);
 
 				// Fuel already above the maximum is left as is, with no timer shown.
 				if (currentFuel > HangarPrefs.GetValue (PlayerInfo.Param.Fuel)) {
 					FuelTime.enabled = false;
 				} else if (currentFuel < HangarPrefs.GetValue (PlayerInfo.Param.Fuel)) {
-					PlayerInfo.Add(PlayerInfo.Param.CurrentFuel, fuelToset);
+					PlayerInfo.Add(PlayerInfo.Param.CurrentFuel, fuelToAdd);
 					if(PlayerInfo.Get(PlayerInfo.Param.CurrentFuel, false) > HangarPrefs.GetValue (PlayerInfo.Param.Fuel))
 					{
 						PlayerInfo.Set (PlayerInfo.Param.CurrentFuel, HangarPrefs.GetValue (PlayerInfo.Param.Fuel));
@@ -157,8 +157,8 @@ public class WindowMainController : IWindow
 					{
 						// The date moves back by the leftover, so the partial interval counts
 						// toward the next unit as the shortened timer shows.
-						PlayerPrefs.SetString ("fuel_date", System.DateTime.Now.AddSeconds (-lastTimer).ToBinary ().ToString ());
-						timer = timerSec - lastTimer;
+						PlayerPrefs.SetString ("fuel_date", System.DateTime.Now.AddSeconds (-leftoverSeconds).ToBinary ().ToString ());
+						timer = timerSec - leftoverSeconds;
 						FuelTime.enabled = true;
 					}
 				}

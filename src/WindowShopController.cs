@@ -54,17 +54,17 @@ public class WindowShopController : IWindow  {
 		BMoney       = SFun.getChildGameObject (gameObject, "shop_popup_button_money");
 		ButtonMoney  = BMoney.GetComponent<Image>();
 		BMoney.GetComponent<Button>().onClick.AddListener(delegate {
-			InitV (Constants.ShopStages.Money);
+			SelectStage (Constants.ShopStages.Money);
 		} );
 		BPremium      = SFun.getChildGameObject (gameObject, "shop_popup_button_premium");
 		ButtonPremium = BPremium.GetComponent<Image>();
 		BPremium.GetComponent<Button>().onClick.AddListener(delegate {
-			InitV (Constants.ShopStages.Premium);
+			SelectStage (Constants.ShopStages.Premium);
 		} );
 		BFuel         = SFun.getChildGameObject (gameObject, "shop_popup_button_fuel");
 		ButtonFuel    = BFuel.GetComponent<Image>();
 		BFuel.GetComponent<Button>().onClick.AddListener(delegate {
-			InitV (Constants.ShopStages.Fuel);
+			SelectStage (Constants.ShopStages.Fuel);
 		} );
 		CloseShop = SFun.getChildGameObject (gameObject, "popup_close");
 		CloseShop.GetComponent<Button> ().onClick.AddListener (delegate {
@@ -81,8 +81,8 @@ public class WindowShopController : IWindow  {
 
 	}
 
-	private void InitV(Constants.ShopStages ss){
-		MoneyList.SetStage (ss);
+	private void SelectStage(Constants.ShopStages stage){
+		MoneyList.SetStage (stage);
 		InvalidateViews ();
 		SoundManager.Play ("click");
 	}
@@ -115,12 +115,12 @@ public class WindowShopController : IWindow  {
 		}
 		for (int i = MoneyList.GetCountStart(); i <= MoneyList.GetCountEnd(); i++)
 		{
-			bool cond = false;
+			bool skipCell = false;
 			if (!ShopWindow.instance.aads.IsEnabled ()) {
 				if (i==6)
-					cond = true;
+					skipCell = true;
 			}
-			if (!cond) {
+			if (!skipCell) {
 				ShopImg.sprite = MoneyList.GetSprite (i);
 				ShopText.text = MoneyList.GetCountText (i);
 				if (MoneyList.GetBestDeal (i) != null) {
@@ -146,23 +146,23 @@ public class WindowShopController : IWindow  {
 		}
 	}
 
-	public	void BuyPack(int wp){
+	public	void BuyPack(int packIndex){
 		SoundManager.Play ("click");
-		if (MoneyList.isVideoShow (wp)) {
-			ShowVideo (wp);
+		if (MoneyList.isVideoShow (packIndex)) {
+			ShowVideo (packIndex);
 		} else {
-			BuyerManager.buyId = wp;
-			ShopWindow.instance.buyer.BuyMoney (wp);
+			BuyerManager.buyId = packIndex;
+			ShopWindow.instance.buyer.BuyMoney (packIndex);
 		}
 
 	}
 
-	private void ShowVideo(int wp){
+	private void ShowVideo(int packIndex){
 		if (ShopWindow.instance.uads.isReady ()) {
 			switch (Constants.shopStage) {
 			case Constants.ShopStages.Money:
 				ShopWindow.instance.uads.PlayVideoAd("add_money",(string item) => {
-					PlayerInfo.Add (PlayerInfo.Param.Money, MoneyList.GetAdd (wp));
+					PlayerInfo.Add (PlayerInfo.Param.Money, MoneyList.GetAdd (packIndex));
 					ShopWindow.instance.buyer.SetValues (false);
 					Dictionary<string,object> parametrs = new Dictionary<string,object>();
 					if(GameController.instance==null){
@@ -176,7 +176,7 @@ public class WindowShopController : IWindow  {
 				break;
 			case Constants.ShopStages.Fuel:
 				ShopWindow.instance.uads.PlayVideoAd("add_fuel",(string item) => {
-					PlayerInfo.Add (PlayerInfo.Param.CurrentFuel, MoneyList.GetAdd (wp));
+					PlayerInfo.Add (PlayerInfo.Param.CurrentFuel, MoneyList.GetAdd (packIndex));
 					ShopWindow.instance.buyer.SetValues (false);
 					Dictionary<string,object> parametrs = new Dictionary<string,object>();
 					if(GameController.instance==null){
